@@ -9,7 +9,7 @@ using System.Windows.Forms;
 namespace ImageToSvgToMif
 {
     /// <summary>
-    /// SvgbToSvg：把手机主题的二进制SVG（*.svgb）转换为SVG文本，格式见 shared/svgb-format.md。
+    /// SvgbToSvg：把手机主题的二进制SVG（*.svgb）转换为SVG文本。
     /// </summary>
     public class MainForm : System.Windows.Forms.Form
     {
