@@ -43,6 +43,7 @@ namespace ImageToSvgToMif
             FileStream fs = File.OpenRead();
             byte[] byData = new Byte[File.Length];
             fs.Read(byData, 0, byData.Length);
+            fs.Close();
             try
             {
                 Base64Code = Convert.ToBase64String(byData);
@@ -191,6 +192,7 @@ namespace ImageToSvgToMif
         {
             ImageToSvg image = new ImageToSvg();
             image.ShowDialog();
+            image.Dispose();
         }
         /// <summary>
         /// Closing the menu ends the message loop of this thread. Any forms still open on it close
@@ -204,18 +206,21 @@ namespace ImageToSvgToMif
         {
             SvgToImage svg = new SvgToImage();
             svg.ShowDialog();
+            svg.Dispose();
         }
         private void btnSvgbToSvg_Click(object sender, System.EventArgs e)
         {
             // MainForm is the form opened by the SvgbToSvg button.
             MainForm main = new MainForm();
             main.ShowDialog();
+            main.Dispose();
         }
         private void btnImageToMif_Click(object sender, System.EventArgs e)
         {
             MakeMif makemif = new MakeMif();
             // ShowDialog blocks the menu until the MIF window is closed.
             makemif.ShowDialog();
+            makemif.Dispose();
         }
         private void btnHelp_Click(object sender, System.EventArgs e)
         {

@@ -223,7 +223,9 @@ namespace ImageToSvgToMif
                 {
                     imagePath.Add(dirinfo.FullName + "\\" + tempfile.Name);
                     string fil = tempfile.Name.Substring(0, tempfile.Name.Length - 4);
-                    imageName.Add(fil);
+                    string name = fil;
+                    for (int n = 2; imageName.Contains(name); n++) name = fil + "(" + n + ")";//同名图片另取名，不互相覆盖
+                    imageName.Add(name);
                     imagetype.Add(tempfile.Extension);
                 }
             }
@@ -236,6 +238,7 @@ namespace ImageToSvgToMif
             FileStream imgstream = imgfile.OpenRead();
             byte[] imgBt = new byte[imgfile.Length];
             imgstream.Read(imgBt, 0, imgBt.Length);
+            imgstream.Close();
             try
             {
                 imgstring = Convert.ToBase64String(imgBt);
@@ -253,15 +256,15 @@ namespace ImageToSvgToMif
                 }
             }
             //获取图片尺寸
-            Image img = Image.FromStream(imgstream);
+            Image img = Image.FromStream(new MemoryStream(imgBt));
             Size imgsize = new Size(img.Width, img.Height);
-            imgstream.Close();
+            img.Dispose();
 
             //生成新的svg文件
             FileInfo file = new FileInfo(svgpath);
             FileStream fs = file.Create();
             string str1 = "<?xml version=\"1.0\" encoding=\"iso-8859-1\"?>\r\n<!-- Decoded by Images To SVG converter version 1.0 by converter@mail.example -->\r\n<!DOCTYPE svg PUBLIC \"-//W3C//DTD SVG 20000303 Stylable//EN\"  \"http://www.w3.org/TR/2000/03/WD-SVG-20000303/DTD/svg-20000303-stylable.dtd\">\r\n";
-            string str2 = "<svg  width=\"" + imgsize.Width + "pt\" height=\"" + imgsize.Height + "pt\" viewBox=\"0 0 " + imgsize.Width + " " + imgsize.Height + "\" xml:space=\"preserve\">\r\n <g id=\"rxt7\" style=\"fill-rule:nonzero;clip-rule:nonzero;stroke:#000000;stroke-miterlimit:4;\">";
+            string str2 = "<svg xmlns=\"http://www.w3.org/2000/svg\" xmlns:xlink=\"http://www.w3.org/1999/xlink\" width=\"" + imgsize.Width + "pt\" height=\"" + imgsize.Height + "pt\" viewBox=\"0 0 " + imgsize.Width + " " + imgsize.Height + "\" xml:space=\"preserve\">\r\n <g id=\"rxt7\" style=\"fill-rule:nonzero;clip-rule:nonzero;stroke:#000000;stroke-miterlimit:4;\">";
             string str3 = "\r\n   <image width=\"" + imgsize.Width + "\" height=\"" + imgsize.Height + "\" xlink:href=\"data:image/" + imagestype + ";base64," + imgstring + "\r\n\"/>\r\n</g>\r\n</svg>";
             StreamWriter sw = new StreamWriter(fs, Encoding.ASCII);
             sw.Write(str1);
@@ -312,9 +315,15 @@ namespace ImageToSvgToMif
                         progressBar1.Value = 0;
                         for (int i = 0; i < imagePath.Count; i++)
                         {
-                            SaveSvg(imagePath[i].ToString(), txtSVG保存的文件夹.Text + "\\" + imageName[i] + ".svg", imagetype[i].ToString().Substring(1, 3));
+                            try
+                            {
+                                SaveSvg(imagePath[i].ToString(), txtSVG保存的文件夹.Text + "\\" + imageName[i] + ".svg", imagetype[i].ToString().Substring(1, 3));
+                                count++;
+                            }
+                            catch (Exception)
+                            {
+                            }
                             progressBar1.Value += 1;
-                            count++;
                         }
                         MessageBox.Show("文件转换完成!\n全部转换文件：" + imagePath.Count + "\n转换成功文件：" + count, "提示信息：", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     }
@@ -358,7 +367,7 @@ namespace ImageToSvgToMif
         {
             string path = ((Array)e.Data.GetData(DataFormats.FileDrop)).GetValue(0).ToString();
             FileInfo file = new FileInfo(path);
-            if (file.Extension.Trim() == ".png" || file.Extension.Trim() == ".gif" || file.Extension.Trim() == ".jpg")
+            if (file.Extension.Trim().ToLower() == ".png" || file.Extension.Trim().ToLower() == ".gif" || file.Extension.Trim().ToLower() == ".jpg")
             {
                 string fil = path.Substring(0, path.Length - 4);
                 SaveSvg(path, fil + ".svg", file.Extension.Substring(1, 3));

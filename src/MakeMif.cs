@@ -63,8 +63,9 @@ namespace ImageToSvgToMif
         }
         /// <summary>
         /// Recursive: subfolders are visited before the files of the folder itself. Matches are
-        /// appended to the three static lists at the same index, so they stay parallel. depth is
-        /// only passed along.
+        /// appended to the three static lists at the same index, so they stay parallel. A name
+        /// already taken gets "(2)", "(3)"... so that no two images share an output file. depth
+        /// is only passed along.
         /// </summary>
         public static void readImagePath(int depth, DirectoryInfo dirinfo)//读取目录中图片文件开始
         {
@@ -86,7 +87,9 @@ namespace ImageToSvgToMif
                     imagePath.Add(dirinfo.FullName + "\\" + FileName.Name);
 
                     string imagename = FileName.Name.Substring(0, FileName.Name.Length - 4);
-                    imageName.Add(imagename);
+                    string name = imagename;
+                    for (int n = 2; imageName.Contains(name); n++) name = imagename + "(" + n + ")";
+                    imageName.Add(name);
                     imagetype.Add(FileName.Extension);
                 }
             }
@@ -105,8 +108,10 @@ namespace ImageToSvgToMif
             FileInfo File = new FileInfo(imagepath);
             FileStream fs = File.OpenRead();
             byte[] byData = new Byte[File.Length];
-            // Reads the whole file in one call, so the stream ends up positioned at its end.
+            // Reads the whole file in one call and closes it, so a decode failure below leaves no
+            // file open.
             fs.Read(byData, 0, byData.Length);
+            fs.Close();
             try
             {
                 Base64Code = Convert.ToBase64String(byData);
@@ -128,13 +133,12 @@ namespace ImageToSvgToMif
                 }
             }
 
-            // Rewinds after the Read above so that Image.FromStream decodes from the first byte.
-            // Only the width and height are used.
-            fs.Seek(0, SeekOrigin.Begin);
-            Image image = System.Drawing.Image.FromStream(fs);
+            // Decodes the bytes read above from their first byte. Only the width and height are
+            // used.
+            Image image = System.Drawing.Image.FromStream(new MemoryStream(byData));
 
             Size size = new Size(image.Width, image.Height);
-            fs.Close();
+            image.Dispose();
             //处理图像文件结束
 
 
@@ -146,7 +150,7 @@ namespace ImageToSvgToMif
             string HeadText0 = "<?xml version=\"1.0\" encoding=\"iso-8859-1\"?>\r\n<!-- Decoded by Images To SVG converter version 1.0 by converter@mail.example -->\r\n<!DOCTYPE svg PUBLIC \"-//W3C//DTD SVG 20000303 Stylable//EN\"  \"http://www.w3.org/TR/2000/03/WD-SVG-20000303/DTD/svg-20000303-stylable.dtd\">\r\n";
             // Width and height are written in pt, with a viewBox of the same pixel numbers. A
             // 48x48 image gives width="48pt" and viewBox="0 0 48 48".
-            string HeadText1 = "<svg  width=\"" + size.Width + "pt\" height=\"" + size.Height + "pt\" viewBox=\"0 0 " + size.Width + " " + size.Height + "\" xml:space=\"preserve\">\r\n <g id=\"rxt7\" style=\"fill-rule:nonzero;clip-rule:nonzero;stroke:#000000;stroke-miterlimit:4;\">";
+            string HeadText1 = "<svg xmlns=\"http://www.w3.org/2000/svg\" xmlns:xlink=\"http://www.w3.org/1999/xlink\" width=\"" + size.Width + "pt\" height=\"" + size.Height + "pt\" viewBox=\"0 0 " + size.Width + " " + size.Height + "\" xml:space=\"preserve\">\r\n <g id=\"rxt7\" style=\"fill-rule:nonzero;clip-rule:nonzero;stroke:#000000;stroke-miterlimit:4;\">";
             // imagestype forms the MIME subtype, such as "png" in data:image/png. Callers pass the
             // extension without its dot.
             string HeadText2 = "\r\n   <image width=\"" + size.Width + "\" height=\"" + size.Height + "\" xlink:href=\"data:image/" + imagestype + ";base64," + Base64Code + "\r\n\"/>\r\n</g>\r\n</svg>";
@@ -446,11 +450,17 @@ namespace ImageToSvgToMif
                             // In batch mode every image reuses the same temp.svg in the output
                             // folder, overwritten each time. Only the .mif files are kept per
                             // image. Substring(1,3) drops the dot from the extension.
-                            SaveMIF(imagePath[i].ToString(), txtMIF保存的文件夹.Text + "\\" + "temp" + ".svg", imagetype[i].ToString().Substring(1, 3), txtMIF保存的文件夹.Text + "\\" + imageName[i].ToString() + ".mif");//读到的文件一个一个地去转换
+                            try
+                            {
+                                SaveMIF(imagePath[i].ToString(), txtMIF保存的文件夹.Text + "\\" + "temp" + ".svg", imagetype[i].ToString().Substring(1, 3), txtMIF保存的文件夹.Text + "\\" + imageName[i].ToString() + ".mif");//读到的文件一个一个地去转换
+                                // Counts only the images converted. One that fails is skipped and
+                                // the loop goes on.
+                                ens = ens + 1;
+                            }
+                            catch (Exception)
+                            {
+                            }
                             progressBar1.Value = progressBar1.Value + 1;
-                            // Counts every completed iteration. An exception in SaveMIF leaves the
-                            // loop rather than being counted.
-                            ens = ens + 1;
                         }
                         MessageBox.Show("文件转换完成!" + "\n" + "全部转换文件：" + imagePath.Count + "\n" + "转换成功文件：" + ens, "提示信息：", MessageBoxButtons.OK, MessageBoxIcon.Information, System.Windows.Forms.MessageBoxDefaultButton.Button1);
                     }
@@ -543,9 +553,8 @@ namespace ImageToSvgToMif
             // Only the first dropped item is used. The rest are ignored.
             string FileName = ((Array)e.Data.GetData(DataFormats.FileDrop)).GetValue(0).ToString();//获取文件名                         
             FileInfo filetype = new FileInfo(FileName);//获取文件信息
-            // Unlike the folder scan, this compares without lowercasing, so ".PNG" is rejected
-            // here.
-            if ((filetype.Extension.Trim() == ".png") || (filetype.Extension.Trim() == ".gif") || (filetype.Extension.Trim() == ".jpg"))//判断文件是否支持
+            // Like the folder scan, this compares lowercased, so ".PNG" is accepted here.
+            if ((filetype.Extension.Trim().ToLower() == ".png") || (filetype.Extension.Trim().ToLower() == ".gif") || (filetype.Extension.Trim().ToLower() == ".jpg"))//判断文件是否支持
             {
 
                 // Strips the 4-character extension. The .svg and .mif are written beside the

@@ -201,7 +201,9 @@ namespace ImageToSvgToMif
                 {
                     svgpath.Add(dirinfo.FullName + "\\" + fileinfo.Name);
                     string filename = fileinfo.Name.Substring(0, fileinfo.Name.Length - 4);
-                    svgname.Add(filename);
+                    string name = filename;
+                    for (int n = 2; svgname.Contains(name); n++) name = filename + "(" + n + ")";//同名SVG另取名，不互相覆盖
+                    svgname.Add(name);
                 }
             }
         }
@@ -225,7 +227,7 @@ namespace ImageToSvgToMif
                     svgstreamread.Close();
                     svgfilestream.Close();
                     int startindex = svgcontent.IndexOf("xlink:href=\"data:image/");//找到图片编码开始的地方
-                    int endindex = svgcontent.LastIndexOf("\"/>");//找到图片编码结束的地方
+                    int endindex = svgcontent.IndexOf("\"/>", startindex);//找到图片编码结束的地方
                     string baseimagecodes = "";
                     if (endindex != -1)
                     {
@@ -302,6 +304,7 @@ namespace ImageToSvgToMif
                         for (int i = 0; i < svgpath.Count; i++)
                         {
                             SaveImage(svgpath[i].ToString(), this.txt选择转换后的图片保存文件夹.Text + "\\" + svgname[i].ToString());
+                            if (imagetpye.Count == i) imagetpye.Add("png");//转换失败未记下格式时补一个，使下标与 svgpath 对齐
                             this.progressBar1.Value += 1;
                         }
 
@@ -315,16 +318,16 @@ namespace ImageToSvgToMif
                                 {
                                     if (imagetpye.Count == svgpath.Count)
                                     {
-                                        successstring++;
                                         System.IO.File.Copy(this.txt选择转换后的图片保存文件夹.Text + "\\" + svgname[i].ToString(), this.txt选择转换后的图片保存文件夹.Text + "\\" + svgname[i].ToString() + "." + imagetpye[i].ToString(), true);
                                         System.IO.File.Delete(this.txt选择转换后的图片保存文件夹.Text + "\\" + svgname[i].ToString());
+                                        successstring++;
                                         this.progressBar1.Value += 1;
                                     }
                                     else
                                     {
-                                        successstring++;
                                         System.IO.File.Copy(this.txt选择转换后的图片保存文件夹.Text + "\\" + svgname[i].ToString(), this.txt选择转换后的图片保存文件夹.Text + "\\" + svgname[i].ToString() + ".png", true);
                                         System.IO.File.Delete(this.txt选择转换后的图片保存文件夹.Text + "\\" + svgname[i].ToString());
+                                        successstring++;
                                         this.progressBar1.Value += 1;
                                     }
 
@@ -369,13 +372,13 @@ namespace ImageToSvgToMif
             imagetpye.Clear();
             string FilePath = (e.Data.GetData(System.Windows.Forms.DataFormats.FileDrop) as Array).GetValue(0).ToString();
             System.IO.FileInfo fileinfo = new System.IO.FileInfo(FilePath);
-            if (fileinfo.Extension.Trim() == ".svg")
+            if (fileinfo.Extension.Trim().ToLower() == ".svg")
             {
                 string savepath = FilePath.Substring(0, FilePath.Length - 4);
                 SaveImage(FilePath, savepath);
                 if (System.IO.File.Exists(savepath))
                 {
-                    System.IO.File.Copy(savepath, savepath + "." + imagetpye[0].ToString());
+                    System.IO.File.Copy(savepath, savepath + "." + imagetpye[0].ToString(), true);
                     try
                     {
                         System.IO.File.Delete(savepath);
