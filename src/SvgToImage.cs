@@ -186,7 +186,7 @@ namespace ImageToSvgToMif
         System.Windows.Forms.Button btn选择要转换为图片的SVG文件夹;
         System.Windows.Forms.TextBox txt选择要转换的SVG的文件夹;
         System.Windows.Forms.ProgressBar progressBar1;
-        static System.Collections.ArrayList imagetpye = new System.Collections.ArrayList();
+        static System.Collections.ArrayList imagetype = new System.Collections.ArrayList();
         static System.Collections.ArrayList svgpath = new System.Collections.ArrayList();
         static System.Collections.ArrayList svgname = new System.Collections.ArrayList();
         public static void readSvgPath(int depth, System.IO.DirectoryInfo dirinfo)
@@ -235,15 +235,11 @@ namespace ImageToSvgToMif
                     }
                     else
                     {
-                        if (endindex == -1)
-                        {
-                            endindex = svgcontent.LastIndexOf("\"/");//找到图片编码结束的地方
-                            baseimagecodes = svgcontent.Substring(startindex + 23, endindex - startindex - 23);
-                        }
+                        endindex = svgcontent.LastIndexOf("\"/");//找到图片编码结束的地方
+                        baseimagecodes = svgcontent.Substring(startindex + 23, endindex - startindex - 23);
                     }
-                    int tpyeendindex = baseimagecodes.IndexOf(";");//图片格式 的结束 地方 基本上 是 这样 ==> jpeg;base64,/9j/ 会取出jpeg
-                    string imagetpye1 = baseimagecodes.Substring(0, tpyeendindex);
-                    imagetpye.Add(imagetpye1);
+                    int typeendindex = baseimagecodes.IndexOf(";");//图片格式 的结束 地方 基本上 是 这样 ==> jpeg;base64,/9j/ 会取出jpeg
+                    imagetype.Add(baseimagecodes.Substring(0, typeendindex));
                     int imagecodesstart = baseimagecodes.IndexOf("base64,");//取出图片编码开始位置 ==> ;base64,/9j/ 会取出/9j/
                     string imagecodes = baseimagecodes.Substring(imagecodesstart + 7, baseimagecodes.Length - 7 - imagecodesstart);
                     byte[] bytes = System.Convert.FromBase64String(imagecodes);//把字符串转换成二进制
@@ -300,34 +296,34 @@ namespace ImageToSvgToMif
                     if (svgpath.Count > 0)
                     {
                         this.progressBar1.Value = 0;
-                        imagetpye.Clear();
+                        imagetype.Clear();
                         for (int i = 0; i < svgpath.Count; i++)
                         {
                             SaveImage(svgpath[i].ToString(), this.txt选择转换后的图片保存文件夹.Text + "\\" + svgname[i].ToString());
-                            if (imagetpye.Count == i) imagetpye.Add("png");//转换失败未记下格式时补一个，使下标与 svgpath 对齐
+                            if (imagetype.Count == i) imagetype.Add("png");//转换失败未记下格式时补一个，使下标与 svgpath 对齐
                             this.progressBar1.Value += 1;
                         }
 
                         this.progressBar1.Value = 0;
-                        int successstring = 0;
+                        int successcount = 0;
                         for (int i = 0; i < svgpath.Count; i++)
                         {
                             if (System.IO.File.Exists(this.txt选择转换后的图片保存文件夹.Text + "\\" + svgname[i].ToString()))
                             {
                                 try
                                 {
-                                    if (imagetpye.Count == svgpath.Count)
+                                    if (imagetype.Count == svgpath.Count)
                                     {
-                                        System.IO.File.Copy(this.txt选择转换后的图片保存文件夹.Text + "\\" + svgname[i].ToString(), this.txt选择转换后的图片保存文件夹.Text + "\\" + svgname[i].ToString() + "." + imagetpye[i].ToString(), true);
+                                        System.IO.File.Copy(this.txt选择转换后的图片保存文件夹.Text + "\\" + svgname[i].ToString(), this.txt选择转换后的图片保存文件夹.Text + "\\" + svgname[i].ToString() + "." + imagetype[i].ToString(), true);
                                         System.IO.File.Delete(this.txt选择转换后的图片保存文件夹.Text + "\\" + svgname[i].ToString());
-                                        successstring++;
+                                        successcount++;
                                         this.progressBar1.Value += 1;
                                     }
                                     else
                                     {
                                         System.IO.File.Copy(this.txt选择转换后的图片保存文件夹.Text + "\\" + svgname[i].ToString(), this.txt选择转换后的图片保存文件夹.Text + "\\" + svgname[i].ToString() + ".png", true);
                                         System.IO.File.Delete(this.txt选择转换后的图片保存文件夹.Text + "\\" + svgname[i].ToString());
-                                        successstring++;
+                                        successcount++;
                                         this.progressBar1.Value += 1;
                                     }
 
@@ -337,7 +333,7 @@ namespace ImageToSvgToMif
                                 }
                             }
                         }
-                        System.Windows.Forms.MessageBox.Show("转换完成!\n全部转换文件：" + svgpath.Count + "\n转换成功文件：" + successstring, "提示信息：", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Information);
+                        System.Windows.Forms.MessageBox.Show("转换完成!\n全部转换文件：" + svgpath.Count + "\n转换成功文件：" + successcount, "提示信息：", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Information);
                     }
                     else
                     {
@@ -369,7 +365,7 @@ namespace ImageToSvgToMif
         //释放文件
         private void SvgToImage_DragDrop(object sender, System.Windows.Forms.DragEventArgs e)
         {
-            imagetpye.Clear();
+            imagetype.Clear();
             string FilePath = (e.Data.GetData(System.Windows.Forms.DataFormats.FileDrop) as Array).GetValue(0).ToString();
             System.IO.FileInfo fileinfo = new System.IO.FileInfo(FilePath);
             if (fileinfo.Extension.Trim().ToLower() == ".svg")
@@ -378,7 +374,7 @@ namespace ImageToSvgToMif
                 SaveImage(FilePath, savepath);
                 if (System.IO.File.Exists(savepath))
                 {
-                    System.IO.File.Copy(savepath, savepath + "." + imagetpye[0].ToString(), true);
+                    System.IO.File.Copy(savepath, savepath + "." + imagetype[0].ToString(), true);
                     try
                     {
                         System.IO.File.Delete(savepath);
@@ -386,7 +382,7 @@ namespace ImageToSvgToMif
                     catch (Exception)
                     {
                     }
-                    System.Windows.Forms.MessageBox.Show("文件转换完成！\n"+ savepath + "." + imagetpye[0].ToString(), "提示信息：", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Information);
+                    System.Windows.Forms.MessageBox.Show("文件转换完成！\n"+ savepath + "." + imagetype[0].ToString(), "提示信息：", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Information);
                 }
                 else
                 {

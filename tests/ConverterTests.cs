@@ -121,7 +121,7 @@ namespace ImageToSvgToMif.Tests
             typeof(SvgToImage).GetMethod("SaveImage", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(new SvgToImage(), new object[] { svg, image });
 
             Assert.Equal(File.ReadAllBytes(png), File.ReadAllBytes(image));
-            ArrayList types = (ArrayList)typeof(SvgToImage).GetField("imagetpye", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            ArrayList types = (ArrayList)typeof(SvgToImage).GetField("imagetype", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
             Assert.Equal("png", types[types.Count - 1]);
         }
 
