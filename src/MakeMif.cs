@@ -186,12 +186,10 @@ namespace ImageToSvgToMif
             FileMIFsizep[2] = MIFsizep[2];
             FileMIFsizep[3] = MIFsizep[3];
 
-            FileInfo Figimgsvg = new FileInfo(svgpath);
-
-            FileFS = new byte[Figimgsvg.Length];
+            FileFS = new byte[TempsvgFile.Length];
             // Re-reads the SVG just written so its bytes can be copied into the MIF body.
             FileStream FilesSVG = new FileStream(svgpath, System.IO.FileMode.Open);
-            FilesSVG.Read(FileFS, 0, (int)FileFS.Length);
+            FilesSVG.Read(FileFS, 0, FileFS.Length);
             FilesSVG.Close();
 
             FileInfo FileMifName = new FileInfo(mifpath);
@@ -200,25 +198,25 @@ namespace ImageToSvgToMif
             // The first block is 32 bytes: 12 header bytes and five 4-byte fields. FileKs holds
             // 32, which is the offset where H2file starts. Adding or removing a field here breaks
             // that offset.
-            MifImage.Write(Hfile, 0, (int)Hfile.Length);
-            MifImage.Write(FileNum, 0, (int)FileNum.Length);//文件总数
-            MifImage.Write(FileKs, 0, (int)FileKs.Length);
-            MifImage.Write(FileMIFsize, 0, (int)FileMIFsize.Length);
+            MifImage.Write(Hfile, 0, Hfile.Length);
+            MifImage.Write(FileNum, 0, FileNum.Length);//文件总数
+            MifImage.Write(FileKs, 0, FileKs.Length);
+            MifImage.Write(FileMIFsize, 0, FileMIFsize.Length);
 
-            MifImage.Write(FileKs, 0, (int)FileKs.Length);
-            MifImage.Write(FileMIFsize, 0, (int)FileMIFsize.Length);
+            MifImage.Write(FileKs, 0, FileKs.Length);
+            MifImage.Write(FileMIFsize, 0, FileMIFsize.Length);
 
             // The second block is also 32 bytes, so the SVG bytes begin at offset 64. A 1000-byte
             // SVG yields a 1064-byte MIF.
-            MifImage.Write(H2file, 0, (int)H2file.Length);
-            MifImage.Write(FileMIFsizep, 0, (int)FileMIFsize.Length);
-            MifImage.Write(FileGD, 0, (int)FileGD.Length);
+            MifImage.Write(H2file, 0, H2file.Length);
+            MifImage.Write(FileMIFsizep, 0, FileMIFsizep.Length);
+            MifImage.Write(FileGD, 0, FileGD.Length);
 
-            MifImage.Write(FileWJSS, 0, (int)FileWJSS.Length);
-            MifImage.Write(FileSFDT, 0, (int)FileSFDT.Length);
-            MifImage.Write(FileSFZZ, 0, (int)FileSFZZ.Length);
+            MifImage.Write(FileWJSS, 0, FileWJSS.Length);
+            MifImage.Write(FileSFDT, 0, FileSFDT.Length);
+            MifImage.Write(FileSFZZ, 0, FileSFZZ.Length);
 
-            MifImage.Write(FileFS, 0, (int)FileFS.Length);////真实sgv文件
+            MifImage.Write(FileFS, 0, FileFS.Length);////真实sgv文件
 
             MifImage.Close();
             MifImageMix.Close();
@@ -452,7 +450,7 @@ namespace ImageToSvgToMif
                             // image. Substring(1,3) drops the dot from the extension.
                             try
                             {
-                                SaveMIF(imagePath[i].ToString(), txtMIF保存的文件夹.Text + "\\" + "temp" + ".svg", imagetype[i].ToString().Substring(1, 3), txtMIF保存的文件夹.Text + "\\" + imageName[i].ToString() + ".mif");//读到的文件一个一个地去转换
+                                SaveMIF(imagePath[i].ToString(), txtMIF保存的文件夹.Text + "\\" + "temp.svg", imagetype[i].ToString().Substring(1, 3), txtMIF保存的文件夹.Text + "\\" + imageName[i].ToString() + ".mif");//读到的文件一个一个地去转换
                                 // Counts only the images converted. One that fails is skipped and
                                 // the loop goes on.
                                 ens = ens + 1;
@@ -560,7 +558,7 @@ namespace ImageToSvgToMif
                 // Strips the 4-character extension. The .svg and .mif are written beside the
                 // dropped file.
                 string FileNameName = FileName.Substring(0, FileName.Length - 4);
-                SaveMIF(FileName, FileNameName + ".svg", filetype.Extension.Substring(1, 3), FileNameName + "." + "mif");
+                SaveMIF(FileName, FileNameName + ".svg", filetype.Extension.Substring(1, 3), FileNameName + ".mif");
 
                 MessageBox.Show("文件转换完成！" + "\n" + FileNameName + ".mif", "提示信息：", MessageBoxButtons.OK, MessageBoxIcon.Information, System.Windows.Forms.MessageBoxDefaultButton.Button1);
             }
