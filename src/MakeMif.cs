@@ -16,7 +16,7 @@ namespace ImageToSvgToMif
         private byte[] FileFS;
         private byte[] Hfile = new byte[12];
         private byte[] H2file = new byte[12]; 
-        private byte[] FileSzie = new byte[4]; 
+        private byte[] FileSize = new byte[4]; 
         private byte[] FileSFDT = new byte[4]; 
         private byte[] FileSFZZ = new byte[4]; 
         private byte[] FileWJSS = new byte[4];
@@ -31,7 +31,7 @@ namespace ImageToSvgToMif
         private System.Windows.Forms.Button btn帮助;
         private System.Windows.Forms.Button btn转换;
         private System.Windows.Forms.GroupBox groupBox2;
-        private System.Windows.Forms.Button btn选择转换后SVG保存文件夹;
+        private System.Windows.Forms.Button btn选择转换后MIF保存文件夹;
         private System.Windows.Forms.TextBox txtMIF保存的文件夹;
         private System.Windows.Forms.GroupBox groupBox1;
         private System.Windows.Forms.Button btn选择图片文件夹;
@@ -72,25 +72,25 @@ namespace ImageToSvgToMif
             DirectoryInfo[] dirs = dirinfo.GetDirectories();
             for (int i = 0; i < dirs.Length; i++)
             {
-                DirectoryInfo dimInfo = dirs[i];
-                readImagePath(depth + 1, dimInfo);
+                DirectoryInfo subdirinfo = dirs[i];
+                readImagePath(depth + 1, subdirinfo);
             }
             FileInfo[] files = dirinfo.GetFiles();
             for (int i = 0; i < files.Length; i++)
             {
-                FileInfo FileName = files[i];
+                FileInfo fileinfo = files[i];
 
                 // The extension is lowercased, so ".PNG" matches. Only these three-letter
                 // extensions pass, which lets the next Substring cut exactly 4 characters.
-                if (FileName.Extension.ToLower() == ".png" || FileName.Extension.ToLower() == ".gif" || FileName.Extension.ToLower() == ".jpg")
+                if (fileinfo.Extension.ToLower() == ".png" || fileinfo.Extension.ToLower() == ".gif" || fileinfo.Extension.ToLower() == ".jpg")
                 {
-                    imagePath.Add(dirinfo.FullName + "\\" + FileName.Name);
+                    imagePath.Add(dirinfo.FullName + "\\" + fileinfo.Name);
 
-                    string imagename = FileName.Name.Substring(0, FileName.Name.Length - 4);
+                    string imagename = fileinfo.Name.Substring(0, fileinfo.Name.Length - 4);
                     string name = imagename;
                     for (int n = 2; imageName.Contains(name); n++) name = imagename + "(" + n + ")";
                     imageName.Add(name);
-                    imagetype.Add(FileName.Extension);
+                    imagetype.Add(fileinfo.Extension);
                 }
             }
         }//读取目录中图片文件结束
@@ -244,7 +244,7 @@ namespace ImageToSvgToMif
             this.btn帮助 = new System.Windows.Forms.Button();
             this.btn转换 = new System.Windows.Forms.Button();
             this.groupBox2 = new System.Windows.Forms.GroupBox();
-            this.btn选择转换后SVG保存文件夹 = new System.Windows.Forms.Button();
+            this.btn选择转换后MIF保存文件夹 = new System.Windows.Forms.Button();
             this.txtMIF保存的文件夹 = new System.Windows.Forms.TextBox();
             this.groupBox1 = new System.Windows.Forms.GroupBox();
             this.btn选择图片文件夹 = new System.Windows.Forms.Button();
@@ -290,7 +290,7 @@ namespace ImageToSvgToMif
             // 
             // groupBox2
             // 
-            this.groupBox2.Controls.Add(this.btn选择转换后SVG保存文件夹);
+            this.groupBox2.Controls.Add(this.btn选择转换后MIF保存文件夹);
             this.groupBox2.Controls.Add(this.txtMIF保存的文件夹);
             this.groupBox2.Location = new System.Drawing.Point(6, 81);
             this.groupBox2.Name = "groupBox2";
@@ -300,16 +300,16 @@ namespace ImageToSvgToMif
             this.groupBox2.Text = "选择转换后 Mif 保存的文件夹/批量转换时要选择";
             this.groupBox2.UseWaitCursor = true;
             // 
-            // btn选择转换后SVG保存文件夹
+            // btn选择转换后MIF保存文件夹
             // 
-            this.btn选择转换后SVG保存文件夹.Location = new System.Drawing.Point(373, 19);
-            this.btn选择转换后SVG保存文件夹.Name = "btn选择转换后SVG保存文件夹";
-            this.btn选择转换后SVG保存文件夹.Size = new System.Drawing.Size(75, 23);
-            this.btn选择转换后SVG保存文件夹.TabIndex = 3;
-            this.btn选择转换后SVG保存文件夹.Text = "选择(&s)";
-            this.btn选择转换后SVG保存文件夹.UseVisualStyleBackColor = true;
-            this.btn选择转换后SVG保存文件夹.UseWaitCursor = true;
-            this.btn选择转换后SVG保存文件夹.Click += new System.EventHandler(this.btn选择转换后SVG保存文件夹_Click);
+            this.btn选择转换后MIF保存文件夹.Location = new System.Drawing.Point(373, 19);
+            this.btn选择转换后MIF保存文件夹.Name = "btn选择转换后MIF保存文件夹";
+            this.btn选择转换后MIF保存文件夹.Size = new System.Drawing.Size(75, 23);
+            this.btn选择转换后MIF保存文件夹.TabIndex = 3;
+            this.btn选择转换后MIF保存文件夹.Text = "选择(&s)";
+            this.btn选择转换后MIF保存文件夹.UseVisualStyleBackColor = true;
+            this.btn选择转换后MIF保存文件夹.UseWaitCursor = true;
+            this.btn选择转换后MIF保存文件夹.Click += new System.EventHandler(this.btn选择转换后MIF保存文件夹_Click);
             // 
             // txtMIF保存的文件夹
             // 
@@ -419,7 +419,7 @@ namespace ImageToSvgToMif
         /// <summary>//转换成MIF文件存放的文件夹按钮单击事件开始
         /// 
         /// </summary>
-        private void btn选择转换后SVG保存文件夹_Click(object sender, System.EventArgs e)
+        private void btn选择转换后MIF保存文件夹_Click(object sender, System.EventArgs e)
         {
             FolderBrowserDialog FileFolder = new FolderBrowserDialog();//打开文件夹
             FileFolder.ShowNewFolderButton = true;//允许建立文件夹
@@ -440,7 +440,7 @@ namespace ImageToSvgToMif
                 {
                     if (imagePath.Count != 0)
                     {
-                        int ens=0;
+                        int count=0;
                         progressBar1.Value = 0;
 
                         for (int i = 0; i < imagePath.Count; i++)
@@ -453,14 +453,14 @@ namespace ImageToSvgToMif
                                 SaveMIF(imagePath[i].ToString(), txtMIF保存的文件夹.Text + "\\" + "temp.svg", imagetype[i].ToString().Substring(1, 3), txtMIF保存的文件夹.Text + "\\" + imageName[i].ToString() + ".mif");//读到的文件一个一个地去转换
                                 // Counts only the images converted. One that fails is skipped and
                                 // the loop goes on.
-                                ens = ens + 1;
+                                count = count + 1;
                             }
                             catch (Exception)
                             {
                             }
                             progressBar1.Value = progressBar1.Value + 1;
                         }
-                        MessageBox.Show("文件转换完成!" + "\n" + "全部转换文件：" + imagePath.Count + "\n" + "转换成功文件：" + ens, "提示信息：", MessageBoxButtons.OK, MessageBoxIcon.Information, System.Windows.Forms.MessageBoxDefaultButton.Button1);
+                        MessageBox.Show("文件转换完成!" + "\n" + "全部转换文件：" + imagePath.Count + "\n" + "转换成功文件：" + count, "提示信息：", MessageBoxButtons.OK, MessageBoxIcon.Information, System.Windows.Forms.MessageBoxDefaultButton.Button1);
                     }
                     else
                     {
@@ -550,17 +550,17 @@ namespace ImageToSvgToMif
         {
             // Only the first dropped item is used. The rest are ignored.
             string FileName = ((Array)e.Data.GetData(DataFormats.FileDrop)).GetValue(0).ToString();//获取文件名                         
-            FileInfo filetype = new FileInfo(FileName);//获取文件信息
+            FileInfo fileinfo = new FileInfo(FileName);//获取文件信息
             // Like the folder scan, this compares lowercased, so ".PNG" is accepted here.
-            if ((filetype.Extension.Trim().ToLower() == ".png") || (filetype.Extension.Trim().ToLower() == ".gif") || (filetype.Extension.Trim().ToLower() == ".jpg"))//判断文件是否支持
+            if ((fileinfo.Extension.Trim().ToLower() == ".png") || (fileinfo.Extension.Trim().ToLower() == ".gif") || (fileinfo.Extension.Trim().ToLower() == ".jpg"))//判断文件是否支持
             {
 
                 // Strips the 4-character extension. The .svg and .mif are written beside the
                 // dropped file.
-                string FileNameName = FileName.Substring(0, FileName.Length - 4);
-                SaveMIF(FileName, FileNameName + ".svg", filetype.Extension.Substring(1, 3), FileNameName + ".mif");
+                string SavePath = FileName.Substring(0, FileName.Length - 4);
+                SaveMIF(FileName, SavePath + ".svg", fileinfo.Extension.Substring(1, 3), SavePath + ".mif");
 
-                MessageBox.Show("文件转换完成！" + "\n" + FileNameName + ".mif", "提示信息：", MessageBoxButtons.OK, MessageBoxIcon.Information, System.Windows.Forms.MessageBoxDefaultButton.Button1);
+                MessageBox.Show("文件转换完成！" + "\n" + SavePath + ".mif", "提示信息：", MessageBoxButtons.OK, MessageBoxIcon.Information, System.Windows.Forms.MessageBoxDefaultButton.Button1);
             }
             else
             {
