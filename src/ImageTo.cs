@@ -174,7 +174,7 @@ namespace ImageToSvgToMif
             this.Text = "Svg Image To Tool By ToolAuthor";
             this.TopMost = true;
             this.Load += new System.EventHandler(this.ImageForm_Load);
-            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.MaimForm_FormClosing);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.ImageTo_FormClosing);
             this.groupBox1.ResumeLayout(false);
             this.ResumeLayout(false);
 
@@ -198,7 +198,7 @@ namespace ImageToSvgToMif
         /// Closing the menu ends the message loop of this thread. Any forms still open on it close
         /// with it.
         /// </summary>
-        private void MaimForm_FormClosing(object sender, System.Windows.Forms.FormClosingEventArgs e)
+        private void ImageTo_FormClosing(object sender, System.Windows.Forms.FormClosingEventArgs e)
         {
             Application.ExitThread();//关闭调用过程试探性终止线程的所有窗口
         }
