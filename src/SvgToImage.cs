@@ -312,21 +312,10 @@ namespace ImageToSvgToMif
                             {
                                 try
                                 {
-                                    if (imagetype.Count == svgpath.Count)
-                                    {
-                                        System.IO.File.Copy(this.txt选择转换后的图片保存文件夹.Text + "\\" + svgname[i].ToString(), this.txt选择转换后的图片保存文件夹.Text + "\\" + svgname[i].ToString() + "." + imagetype[i].ToString(), true);
-                                        System.IO.File.Delete(this.txt选择转换后的图片保存文件夹.Text + "\\" + svgname[i].ToString());
-                                        successcount++;
-                                        this.progressBar1.Value += 1;
-                                    }
-                                    else
-                                    {
-                                        System.IO.File.Copy(this.txt选择转换后的图片保存文件夹.Text + "\\" + svgname[i].ToString(), this.txt选择转换后的图片保存文件夹.Text + "\\" + svgname[i].ToString() + ".png", true);
-                                        System.IO.File.Delete(this.txt选择转换后的图片保存文件夹.Text + "\\" + svgname[i].ToString());
-                                        successcount++;
-                                        this.progressBar1.Value += 1;
-                                    }
-
+                                    System.IO.File.Copy(this.txt选择转换后的图片保存文件夹.Text + "\\" + svgname[i].ToString(), this.txt选择转换后的图片保存文件夹.Text + "\\" + svgname[i].ToString() + "." + imagetype[i].ToString(), true);
+                                    System.IO.File.Delete(this.txt选择转换后的图片保存文件夹.Text + "\\" + svgname[i].ToString());
+                                    successcount++;
+                                    this.progressBar1.Value += 1;
                                 }
                                 catch (Exception)
                                 {
